@@ -8,7 +8,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Data.SqlClient;
-using norviDor.Data;
 using DevExpress.Web.ASPxGridView;
 using System.Xml.Schema;
 using System.Xml.Serialization;

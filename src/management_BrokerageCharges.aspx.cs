@@ -7,10 +7,7 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Data.SqlClient;
 using System.Security.Cryptography;
-using CommonFunctions;
 using System.Data.OleDb;
-using EncyrptDecrypt;
-using BusinessLogicLayer;
 using System.Data.SqlTypes;
 
 /// <summary>
