@@ -28,7 +28,7 @@ wait_port() {
 }
 
 build() {
-    dotnet build --nologo -v q BrokerageCharges.slnx
+    dotnet build --nologo -v q -nodeReuse:false -p:UseSharedCompilation=false BrokerageCharges.slnx
 }
 
 start() {
@@ -69,6 +69,6 @@ case "${1:-}" in
         wait ;;
     test)
         start
-        dotnet test --nologo tests/BrokerageCharges.Tests ;;
+        dotnet test --nologo --no-build tests/BrokerageCharges.Tests ;;
     *) echo "usage: $0 build|start|test" >&2; exit 2 ;;
 esac

@@ -6,7 +6,7 @@ CREATE TABLE master_chargegroup (chargegroup_code char(10) PRIMARY KEY, chargegr
     chargegroup_type int, chargegroup_isdefault varchar(3));
 CREATE TABLE config_brokeragemain (brokeragemain_id int PRIMARY KEY, brokeragemain_fromdate date);
 -- chargebasis: 1 Inclusive, 2 Exclusive, 3 Not Applicable.
-CREATE TABLE config_chargesetup (chargesetup_mainid int, chargesetup_chargetype char(2), chargesetup_chargebasis int,
+CREATE TABLE config_chargesetup (chargesetup_mainid int REFERENCES config_brokeragemain, chargesetup_chargetype char(2), chargesetup_chargebasis int,
     chargesetup_chargegroup char(10), chargesetup_createuser int, chargesetup_createdatetime timestamp);
 
 CREATE TABLE tbl_master_exchange (exh_cntid int PRIMARY KEY, exh_shortname varchar(20));
@@ -17,27 +17,27 @@ CREATE TABLE tbl_master_segment (seg_id int PRIMARY KEY, seg_name varchar(20));
 -- Rate tables: <X>_ExchangeSegmentID is tbl_master_companyexchange.exch_internalid;
 -- the applicability is 'All But Selected', 'All', 'Selected' or 'None'.
 CREATE TABLE config_servtax (servtax_datefrom date, servtax_dateto date, servtax_companyid varchar(10),
-    servtax_exchangesegmentid int, servtax_chargegroupid char(10), servtax_chargeto varchar(20));
+    servtax_exchangesegmentid varchar(10), servtax_chargegroupid char(10), servtax_chargeto varchar(20));
 CREATE TABLE config_gst (gst_datefrom date, gst_dateto date, gst_companyid varchar(10),
-    gst_exchangesegmentid int, gst_chargegroupid char(10), gst_chargeto varchar(20));
+    gst_exchangesegmentid varchar(10), gst_chargegroupid char(10), gst_chargeto varchar(20));
 CREATE TABLE config_sebifee (sebifee_datefrom date, sebifee_dateto date, sebifee_companyid varchar(10),
-    sebifee_exchangesegmentid int, sebifee_chargegroupid char(10), sebifee_applicablefor varchar(20));
+    sebifee_exchangesegmentid varchar(10), sebifee_chargegroupid char(10), sebifee_applicablefor varchar(20));
 CREATE TABLE config_dematcharges (dematcharges_datefrom date, dematcharges_dateto date, dematcharges_companyid varchar(10),
-    dematcharges_exchangesegmentid int, dematcharges_chargegroupid char(10), dematcharges_applicablefor varchar(20));
+    dematcharges_exchangesegmentid varchar(10), dematcharges_chargegroupid char(10), dematcharges_applicablefor varchar(20));
 CREATE TABLE config_stampduty (stampduty_datefrom date, stampduty_dateto date, stampduty_companyid varchar(10),
-    stampduty_exchangesegmentid int, stampduty_chargegroupid char(10), stampduty_applicablefor varchar(20));
+    stampduty_exchangesegmentid varchar(10), stampduty_chargegroupid char(10), stampduty_applicablefor varchar(20));
 CREATE TABLE config_sttrates (sttrates_datefrom date, sttrates_dateto date, sttrates_companyid varchar(10),
-    sttrates_exchangesegmentid int, sttrates_chargegroupid char(10), sttrates_applicablefor varchar(20));
+    sttrates_exchangesegmentid varchar(10), sttrates_chargegroupid char(10), sttrates_applicablefor varchar(20));
 CREATE TABLE config_trancharge (trancharge_datefrom date, trancharge_dateto date, trancharge_companyid varchar(10),
-    trancharge_exchangesegmentid int, trancharge_chargegroupid char(10), trancharge_applicablefor varchar(20));
+    trancharge_exchangesegmentid varchar(10), trancharge_chargegroupid char(10), trancharge_applicablefor varchar(20));
 CREATE TABLE config_clearingcharge (clearingcharge_datefrom date, clearingcharge_dateto date, clearingcharge_companyid varchar(10),
-    clearingcharge_exchangesegmentid int, clearingcharge_chargegroupid char(10), clearingcharge_applicablefor varchar(20));
+    clearingcharge_exchangesegmentid varchar(10), clearingcharge_chargegroupid char(10), clearingcharge_applicablefor varchar(20));
 CREATE TABLE config_cttrates (cttrates_datefrom date, cttrates_dateto date, cttrates_companyid varchar(10),
-    cttrates_exchangesegmentid int, cttrates_chargegroupid char(10), cttrates_applicablefor varchar(20));
+    cttrates_exchangesegmentid varchar(10), cttrates_chargegroupid char(10), cttrates_applicablefor varchar(20));
 CREATE TABLE config_rmsfee (rmsfee_datefrom date, rmsfee_dateto date, rmsfee_companyid varchar(10),
-    rmsfee_segmentid int, rmsfee_chargegroup char(10), rmsfee_applicablefor varchar(20));
+    rmsfee_segmentid varchar(10), rmsfee_chargegroup char(10), rmsfee_applicablefor varchar(20));
 CREATE TABLE config_ipftcharge (ipftcharge_datefrom date, ipftcharge_dateto date, ipftcharge_companyid varchar(10),
-    ipftcharge_exchangesegmentid int, ipftcharge_chargegroupid char(10), ipftcharge_applicablefor varchar(20));
+    ipftcharge_exchangesegmentid varchar(10), ipftcharge_chargegroupid char(10), ipftcharge_applicablefor varchar(20));
 
 -- The procedures take the page's parameters as text (values arrive untyped): a basis is '1'..'3', '' or NULL;
 -- a group is a code, or ' ' / NULL for none. pagesegment and segment are accepted and not read.

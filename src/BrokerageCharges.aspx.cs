@@ -1570,7 +1570,7 @@ public partial class management_BrokerageCharges : System.Web.UI.Page, System.We
                 ddlrmsScheme.Value = defaultscm[0, 0];
 
                 Session["KeyVal"] = 0;
-                string[,] maindt = oDBEngine.GetFieldValue("Config_BrokerageMain", "BrokerageMain_FromDate", "BrokerageMain_ID='" + Session["KeyVal"].ToString() + "'", 1);
+                string[,] maindt = oDBEngine.GetFieldValue("Config_BrokerageMain", "BrokerageMain_FromDate", "BrokerageMain_ID='" + ID + "'", 1);
                 if (maindt[0, 0] != "n")
                 {
 

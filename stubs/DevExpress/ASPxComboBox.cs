@@ -104,6 +104,13 @@ namespace DevExpress.Web.ASPxEditors
             if (!ClientEnabled) writer.AddAttribute(HtmlTextWriterAttribute.Disabled, "disabled");
             Attributes.AddAttributes(writer);
             writer.RenderBeginTag(HtmlTextWriterTag.Select);
+            if (shown == null)
+            {
+                // Nothing chosen: the list shows an empty choice, as the control shows an empty box.
+                writer.AddAttribute(HtmlTextWriterAttribute.Value, (Value ?? "").ToString());
+                writer.RenderBeginTag(HtmlTextWriterTag.Option);
+                writer.RenderEndTag();
+            }
             foreach (ListItem item in Items)
             {
                 writer.AddAttribute(HtmlTextWriterAttribute.Value, item.Value);
