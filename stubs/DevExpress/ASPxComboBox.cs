@@ -78,7 +78,6 @@ namespace DevExpress.Web.ASPxEditors
                 "function ASPxComboBox_Init(id, endCallback, perform) {\n" +
                 "  var s = document.getElementById(id), v = document.getElementById(id + '_V');\n" +
                 "  s.SetValue = function (x) { s.value = x; v.value = x; };\n" +
-                "  s.GetValue = function () { return v.value; };\n" +
                 "  s.SetEnabled = function (b) { s.disabled = !b; };\n" +
                 "  s.PerformCallback = function (arg) { perform(arg, s); };\n" +
                 "  s.EndCallback = function (result) {\n" +

@@ -14,7 +14,5 @@ CREATE OR REPLACE FUNCTION tsql_concat(a text, b text) RETURNS text
 CREATE OR REPLACE FUNCTION tsql_concat_bpchar(a text, b bpchar) RETURNS text
     LANGUAGE sql IMMUTABLE STRICT AS 'SELECT concat(a, b)';
 
-DROP OPERATOR IF EXISTS + (text, text);
-DROP OPERATOR IF EXISTS + (text, bpchar);
 CREATE OPERATOR + (LEFTARG = text, RIGHTARG = text, FUNCTION = tsql_concat);
 CREATE OPERATOR + (LEFTARG = text, RIGHTARG = bpchar, FUNCTION = tsql_concat_bpchar);
