@@ -16,7 +16,7 @@ public partial class management_BrokerageCharges : System.Web.UI.Page, System.We
 {
     protected void ShowForm()
     {
-        string chargeid = Request.QueryString["id"].ToString();
+        string chargeid = Request.QueryString["id"] ?? "";
         string CompanyId = Session["LastCompany"].ToString();
         string CompanySegmentId = null;
         string[,] segname1 = oDBEngine.GetFieldValue("(select A.EXCH_INTERNALID AS SEGMENTID ,isnull((TME.EXH_ShortName + '-' + A.EXCH_SEGMENTID)," +
@@ -127,7 +127,7 @@ public partial class management_BrokerageCharges : System.Web.UI.Page, System.We
                 }
 
 
-                data1 = oDBEngine.GetFieldValue("Config_DematCharges", "DematCharges_ApplicableFor", "DematCharges_DateTo is NULL and DematCharges_CompanyID='" + CompanyId + "' and " +
+                data1 = oDBEngine.GetFieldValue("Config_DematCharges", "DematCharges_ApplicableFor", "DematCharges_DateFrom<='" + maindt[0, 0] + "' and isnull(DematCharges_DateTo,'" + maindt[0, 0] + "')>='" + maindt[0, 0] + "' and DematCharges_CompanyID='" + CompanyId + "' and " +
                                                 "DematCharges_ExchangeSegmentID='" + CompanySegmentId + "' and ltrim(rtrim(DematCharges_ChargeGroupID))='" + defaultscm[0, 1] + "'", 1);
 
                 if (data1[0, 0].ToString().Trim() == "All But Selected")

@@ -32,6 +32,7 @@ public class PageTests
         var b = await Browser.SignIn("902");
 
         Assert.All(Schemes[..11], s => Assert.Equal(Default, b.Value(s)));   // the fee schemes are left unchosen
+        Assert.Equal("2", b.Value("ddlsevicetaxbasis"));   // the rate row in force on the plan's from-date
         Assert.Matches($"<option value=\"{Default}\" selected=\"selected\">\\s*Default Rates\\[{Default}\\]\\s*</option>", b.Html);
     }
 
@@ -136,13 +137,12 @@ public class PageTests
         Assert.Contains("SX", cash.Keys);
         Assert.Empty(fees.Append("CT").Append("RM").Intersect(cash.Keys));
 
-        var incentiveOnly = await Save(913, "NSE-CM", 52, 1, ("ST", 1, "DEFAULT"));   // update
-        Assert.Contains("TI", incentiveOnly.Keys);
-        Assert.Empty(fees.SkipLast(1).Intersect(incentiveOnly.Keys));
+        var segment52 = await Save(913, "NSE-CM", 52, 1, ("ST", 1, "DEFAULT"));   // update, as the insert saves it
+        Assert.Empty(fees.Except(segment52.Keys));
     }
 
     [Fact]
-    public async Task A_save_whose_insert_fails_writes_nothing_and_says_nothing()
+    public async Task A_save_whose_insert_fails_writes_nothing_and_says_so()
     {
         Db.Plan(914);
         var b = await Browser.SignIn("914");
@@ -150,6 +150,7 @@ public class PageTests
         await b.Save();
 
         Assert.DoesNotContain("Successfully Saved", b.Html);
+        Assert.Contains("alert('Not Saved')", b.Html);
         Assert.Empty(Db.Charges(914));
     }
 }
