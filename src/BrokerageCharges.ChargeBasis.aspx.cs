@@ -26,7 +26,7 @@ public partial class management_BrokerageCharges : System.Web.UI.Page, System.We
 
         if (strExchangeSegment1[0, 0] != "n")
         {
-            strExchangeSegment = strExchangeSegment1[0, 0].ToString();
+            strExchangeSegment = strExchangeSegment1[0, 0];
         }
 
         string[,] StrDateFrom = oDBEngine.GetFieldValue("Config_BrokerageMain", "BrokerageMain_FromDate", "BrokerageMain_ID='" + Session["KeyVal"].ToString() + "'", 1);
@@ -85,7 +85,7 @@ public partial class management_BrokerageCharges : System.Web.UI.Page, System.We
 
         if (strExchangeSegment1[0, 0] != "n")
         {
-            strExchangeSegment = strExchangeSegment1[0, 0].ToString();
+            strExchangeSegment = strExchangeSegment1[0, 0];
         }
 
         string[,] StrDateFrom = oDBEngine.GetFieldValue("Config_BrokerageMain", "BrokerageMain_FromDate", "BrokerageMain_ID='" + Session["KeyVal"].ToString() + "'", 1);
@@ -145,7 +145,7 @@ public partial class management_BrokerageCharges : System.Web.UI.Page, System.We
 
         if (strExchangeSegment1[0, 0] != "n")
         {
-            strExchangeSegment = strExchangeSegment1[0, 0].ToString();
+            strExchangeSegment = strExchangeSegment1[0, 0];
         }
 
         string[,] StrDateFrom = oDBEngine.GetFieldValue("Config_BrokerageMain", "BrokerageMain_FromDate", "BrokerageMain_ID='" + Session["KeyVal"].ToString() + "'", 1);
@@ -204,7 +204,7 @@ public partial class management_BrokerageCharges : System.Web.UI.Page, System.We
 
         if (strExchangeSegment1[0, 0] != "n")
         {
-            strExchangeSegment = strExchangeSegment1[0, 0].ToString();
+            strExchangeSegment = strExchangeSegment1[0, 0];
         }
 
         string[,] StrDateFrom = oDBEngine.GetFieldValue("Config_BrokerageMain", "BrokerageMain_FromDate", "BrokerageMain_ID='" + Session["KeyVal"].ToString() + "'", 1);
@@ -264,7 +264,7 @@ public partial class management_BrokerageCharges : System.Web.UI.Page, System.We
 
         if (strExchangeSegment1[0, 0] != "n")
         {
-            strExchangeSegment = strExchangeSegment1[0, 0].ToString();
+            strExchangeSegment = strExchangeSegment1[0, 0];
         }
 
         string[,] StrDateFrom = oDBEngine.GetFieldValue("Config_BrokerageMain", "BrokerageMain_FromDate", "BrokerageMain_ID='" + Session["KeyVal"].ToString() + "'", 1);
@@ -323,7 +323,7 @@ public partial class management_BrokerageCharges : System.Web.UI.Page, System.We
 
         if (strExchangeSegment1[0, 0] != "n")
         {
-            strExchangeSegment = strExchangeSegment1[0, 0].ToString();
+            strExchangeSegment = strExchangeSegment1[0, 0];
         }
 
         string[,] StrDateFrom = oDBEngine.GetFieldValue("Config_BrokerageMain", "BrokerageMain_FromDate", "BrokerageMain_ID='" + Session["KeyVal"].ToString() + "'", 1);
@@ -382,7 +382,7 @@ public partial class management_BrokerageCharges : System.Web.UI.Page, System.We
 
         if (strExchangeSegment1[0, 0] != "n")
         {
-            strExchangeSegment = strExchangeSegment1[0, 0].ToString();
+            strExchangeSegment = strExchangeSegment1[0, 0];
         }
 
         string[,] StrDateFrom = oDBEngine.GetFieldValue("Config_BrokerageMain", "BrokerageMain_FromDate", "BrokerageMain_ID='" + Session["KeyVal"].ToString() + "'", 1);
@@ -441,7 +441,7 @@ public partial class management_BrokerageCharges : System.Web.UI.Page, System.We
 
         if (strExchangeSegment1[0, 0] != "n")
         {
-            strExchangeSegment = strExchangeSegment1[0, 0].ToString();
+            strExchangeSegment = strExchangeSegment1[0, 0];
         }
 
         string[,] StrDateFrom = oDBEngine.GetFieldValue("Config_BrokerageMain", "BrokerageMain_FromDate", "BrokerageMain_ID='" + Session["KeyVal"].ToString() + "'", 1);
@@ -500,7 +500,7 @@ public partial class management_BrokerageCharges : System.Web.UI.Page, System.We
 
         if (strExchangeSegment1[0, 0] != "n")
         {
-            strExchangeSegment = strExchangeSegment1[0, 0].ToString();
+            strExchangeSegment = strExchangeSegment1[0, 0];
         }
 
         string[,] StrDateFrom = oDBEngine.GetFieldValue("Config_BrokerageMain", "BrokerageMain_FromDate", "BrokerageMain_ID='" + Session["KeyVal"].ToString() + "'", 1);
@@ -559,7 +559,7 @@ public partial class management_BrokerageCharges : System.Web.UI.Page, System.We
 
         if (strExchangeSegment1[0, 0] != "n")
         {
-            strExchangeSegment = strExchangeSegment1[0, 0].ToString();
+            strExchangeSegment = strExchangeSegment1[0, 0];
         }
 
         string[,] StrDateFrom = oDBEngine.GetFieldValue("Config_BrokerageMain", "BrokerageMain_FromDate", "BrokerageMain_ID='" + Session["KeyVal"].ToString() + "'", 1);

@@ -34,7 +34,7 @@ public partial class management_BrokerageCharges : System.Web.UI.Page, System.We
         // A first cell of "n" is treated as no row found, so SegmentId stays null.
         if (objsegmntname[0, 0] != "n")
         {
-            SegmentId = objsegmntname[0, 0].ToString().Replace("'", "''");
+            SegmentId = objsegmntname[0, 0].Replace("'", "''");
         }
 
         string[,] FrmDate;
@@ -108,7 +108,7 @@ public partial class management_BrokerageCharges : System.Web.UI.Page, System.We
         string[,] objsegmntname = oDBEngine.GetFieldValue("(select A.EXCH_INTERNALID AS SEGMENTID ,isnull((TME.EXH_ShortName + '-' + A.EXCH_SEGMENTID),exch_membershipType) AS EXCHANGENAME from (SELECT TMCE.* FROM TBL_MASTER_COMPANYEXCHANGE AS TMCE WHERE  TMCE.EXCH_COMPID='" + LastCompany + "' ) AS A LEFT OUTER JOIN   TBL_MASTER_EXCHANGE AS TME ON TME.EXH_CNTID=A.EXCH_EXCHID) as D ", "SEGMENTID", " EXCHANGENAME in(select seg_name from tbl_master_segment where seg_id='" + HttpContext.Current.Session["userlastsegment"].ToString().Replace("'", "''") + "')", 1);
         if (objsegmntname[0, 0] != "n")
         {
-            SegmentId = objsegmntname[0, 0].ToString();
+            SegmentId = objsegmntname[0, 0];
         }
 
         string[,] FrmDate;
@@ -136,7 +136,7 @@ public partial class management_BrokerageCharges : System.Web.UI.Page, System.We
         string[,] objsegmntname = oDBEngine.GetFieldValue("(select A.EXCH_INTERNALID AS SEGMENTID ,isnull((TME.EXH_ShortName + '-' + A.EXCH_SEGMENTID),exch_membershipType) AS EXCHANGENAME from (SELECT TMCE.* FROM TBL_MASTER_COMPANYEXCHANGE AS TMCE WHERE  TMCE.EXCH_COMPID='" + LastCompany + "' ) AS A LEFT OUTER JOIN   TBL_MASTER_EXCHANGE AS TME ON TME.EXH_CNTID=A.EXCH_EXCHID) as D ", "SEGMENTID", " EXCHANGENAME in(select seg_name from tbl_master_segment where seg_id='" + HttpContext.Current.Session["userlastsegment"].ToString().Replace("'", "''") + "')", 1);
         if (objsegmntname[0, 0] != "n")
         {
-            SegmentId = objsegmntname[0, 0].ToString();
+            SegmentId = objsegmntname[0, 0];
         }
 
         string[,] FrmDate;
@@ -165,7 +165,7 @@ public partial class management_BrokerageCharges : System.Web.UI.Page, System.We
         string[,] objsegmntname = oDBEngine.GetFieldValue("(select A.EXCH_INTERNALID AS SEGMENTID ,isnull((TME.EXH_ShortName + '-' + A.EXCH_SEGMENTID),exch_membershipType) AS EXCHANGENAME from (SELECT TMCE.* FROM TBL_MASTER_COMPANYEXCHANGE AS TMCE WHERE  TMCE.EXCH_COMPID='" + LastCompany + "' ) AS A LEFT OUTER JOIN   TBL_MASTER_EXCHANGE AS TME ON TME.EXH_CNTID=A.EXCH_EXCHID) as D ", "SEGMENTID", " EXCHANGENAME in(select seg_name from tbl_master_segment where seg_id='" + HttpContext.Current.Session["userlastsegment"].ToString().Replace("'", "''") + "')", 1);
         if (objsegmntname[0, 0] != "n")
         {
-            SegmentId = objsegmntname[0, 0].ToString();
+            SegmentId = objsegmntname[0, 0];
         }
 
         string[,] FrmDate;
@@ -194,7 +194,7 @@ public partial class management_BrokerageCharges : System.Web.UI.Page, System.We
         string[,] objsegmntname = oDBEngine.GetFieldValue("(select A.EXCH_INTERNALID AS SEGMENTID ,isnull((TME.EXH_ShortName + '-' + A.EXCH_SEGMENTID),exch_membershipType) AS EXCHANGENAME from (SELECT TMCE.* FROM TBL_MASTER_COMPANYEXCHANGE AS TMCE WHERE  TMCE.EXCH_COMPID='" + LastCompany + "' ) AS A LEFT OUTER JOIN   TBL_MASTER_EXCHANGE AS TME ON TME.EXH_CNTID=A.EXCH_EXCHID) as D ", "SEGMENTID", " EXCHANGENAME in(select seg_name from tbl_master_segment where seg_id='" + HttpContext.Current.Session["userlastsegment"].ToString().Replace("'", "''") + "')", 1);
         if (objsegmntname[0, 0] != "n")
         {
-            SegmentId = objsegmntname[0, 0].ToString();
+            SegmentId = objsegmntname[0, 0];
         }
         string[,] FrmDate;
         FrmDate = oDBEngine.GetFieldValue("Config_BrokerageMain", "BrokerageMain_FromDate", "BrokerageMain_ID='" + Session["KeyVal"].ToString().Replace("'", "''") + "'", 1);
@@ -221,7 +221,7 @@ public partial class management_BrokerageCharges : System.Web.UI.Page, System.We
         string[,] objsegmntname = oDBEngine.GetFieldValue("(select A.EXCH_INTERNALID AS SEGMENTID ,isnull((TME.EXH_ShortName + '-' + A.EXCH_SEGMENTID),exch_membershipType) AS EXCHANGENAME from (SELECT TMCE.* FROM TBL_MASTER_COMPANYEXCHANGE AS TMCE WHERE  TMCE.EXCH_COMPID='" + LastCompany + "' ) AS A LEFT OUTER JOIN   TBL_MASTER_EXCHANGE AS TME ON TME.EXH_CNTID=A.EXCH_EXCHID) as D ", "SEGMENTID", " EXCHANGENAME in(select seg_name from tbl_master_segment where seg_id='" + HttpContext.Current.Session["userlastsegment"].ToString().Replace("'", "''") + "')", 1);
         if (objsegmntname[0, 0] != "n")
         {
-            SegmentId = objsegmntname[0, 0].ToString();
+            SegmentId = objsegmntname[0, 0];
         }
 
         string[,] FrmDate;

@@ -26,12 +26,12 @@ public partial class management_BrokerageCharges : System.Web.UI.Page, System.We
                                                     HttpContext.Current.Session["userlastsegment"].ToString() + "')", 1);
         if (segname1[0, 0] != "n")
         {
-            CompanySegmentId = segname1[0, 0].ToString();
+            CompanySegmentId = segname1[0, 0];
         }
         if (chargeid.Contains("ADD"))
         {
             string[] totstr;
-            string param = Request.QueryString["id"].ToString();
+            string param = Request.QueryString["id"];
             totstr = param.Split('/');
             k2 = totstr[totstr.Length - 2];
             k1 = totstr[totstr.Length - 1];
@@ -130,7 +130,7 @@ public partial class management_BrokerageCharges : System.Web.UI.Page, System.We
                 data1 = oDBEngine.GetFieldValue("Config_DematCharges", "DematCharges_ApplicableFor", "DematCharges_DateFrom<='" + maindt[0, 0] + "' and isnull(DematCharges_DateTo,'" + maindt[0, 0] + "')>='" + maindt[0, 0] + "' and DematCharges_CompanyID='" + CompanyId + "' and " +
                                                 "DematCharges_ExchangeSegmentID='" + CompanySegmentId + "' and ltrim(rtrim(DematCharges_ChargeGroupID))='" + defaultscm[0, 1] + "'", 1);
 
-                if (data1[0, 0].ToString().Trim() == "All But Selected")
+                if (data1[0, 0].Trim() == "All But Selected")
                 {
                     ddldematbasis.Value = "Exclusive";
                     ddldematbasis.ClientEnabled = true;
@@ -1020,18 +1020,17 @@ public partial class management_BrokerageCharges : System.Web.UI.Page, System.We
         {
             if (Request.QueryString["id"] != null)
             {
-                if (Request.QueryString["id"].ToString() == "")
+                if (Request.QueryString["id"] == "")
                 {
                     ID = int.Parse(Session["KeyVal"].ToString());
                 }
                 else
                 {
-                    ID = int.Parse(Request.QueryString["id"].ToString());
+                    ID = int.Parse(Request.QueryString["id"]);
                 }
                 HttpContext.Current.Session["KeyVal"] = ID;
             }
-            DataTable dtcharge = new DataTable();
-            dtcharge = oDBEngine.GetDataTable("Config_ChargeSetup", "ChargeSetup_ChargeType,ChargeSetup_ChargeBasis,ChargeSetup_ChargeGroup",
+            DataTable dtcharge = oDBEngine.GetDataTable("Config_ChargeSetup", "ChargeSetup_ChargeType,ChargeSetup_ChargeBasis,ChargeSetup_ChargeGroup",
                                 " ChargeSetup_MainID='" + ID + "'");
 
             if (dtcharge.Rows.Count > 0)
