@@ -47,8 +47,8 @@ public partial class management_BrokerageCharges : System.Web.UI.Page, System.We
             // RMSFee_DateTo becomes that same date, so an open-ended row always passes the upper
             // bound. If the segment was not found, SegmentId is null and is concatenated as an
             // empty string.
-            string[,] CheckBoxvalue = oDBEngine.GetFieldValue("Config_RMSFee", "RMSFee_ApplicableFor ", " RMSFee_DateFrom<='" + FrmDate[0, 0] + "' and isnull(RMSFee_DateTo,'" + FrmDate[0, 0] + "')>='" + FrmDate[0, 0] + "' and ltrim(rtrim(RMSFee_ChargeGroup))='" + strKeyValue.Trim().Replace("'", "''") + "' and RMSFee_CompanyID='" + LastCompany + "' and RMSFee_SegmentID='" + SegmentId + "'", 1);
-            if (CheckBoxvalue[0, 0] != "n")
+            string[,] strCharge = oDBEngine.GetFieldValue("Config_RMSFee", "RMSFee_ApplicableFor ", " RMSFee_DateFrom<='" + FrmDate[0, 0] + "' and isnull(RMSFee_DateTo,'" + FrmDate[0, 0] + "')>='" + FrmDate[0, 0] + "' and ltrim(rtrim(RMSFee_ChargeGroup))='" + strKeyValue.Trim().Replace("'", "''") + "' and RMSFee_CompanyID='" + LastCompany + "' and RMSFee_SegmentID='" + SegmentId + "'", 1);
+            if (strCharge[0, 0] != "n")
             {
 
 
@@ -56,22 +56,22 @@ public partial class management_BrokerageCharges : System.Web.UI.Page, System.We
                 // The stored applicability text becomes a val/CliEna pair that the browser reads:
                 // "All But Selected" gives 2~1, "All" gives 2~2, "Selected" gives 1~1 and "None"
                 // gives 1~2. Any other text gives 3~2.
-                if (CheckBoxvalue[0, 0] == "All But Selected")
+                if (strCharge[0, 0] == "All But Selected")
                 {
                     val = "2";
                     CliEna = "1";
                 }
-                else if (CheckBoxvalue[0, 0] == "All")
+                else if (strCharge[0, 0] == "All")
                 {
                     val = "2";
                     CliEna = "2";
                 }
-                else if (CheckBoxvalue[0, 0] == "Selected")
+                else if (strCharge[0, 0] == "Selected")
                 {
                     val = "1";
                     CliEna = "1";
                 }
-                else if (CheckBoxvalue[0, 0] == "None")
+                else if (strCharge[0, 0] == "None")
                 {
 
                     val = "1";

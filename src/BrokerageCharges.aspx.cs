@@ -37,7 +37,7 @@ public partial class management_BrokerageCharges : System.Web.UI.Page, System.We
             k1 = totstr[totstr.Length - 1];
 
             hddf1.Value = k1;
-            string[,] defaultscm, data, data1, data2, data3, data4, data5, data6, data7, data8, data9, maindt, test;
+            string[,] defaultscm, data, data1, data2, data3, data4, data5, data6, data7, data8, data9, maindt, servtax;
 
 
 
@@ -66,26 +66,26 @@ public partial class management_BrokerageCharges : System.Web.UI.Page, System.We
             maindt = oDBEngine.GetFieldValue("Config_BrokerageMain", "BrokerageMain_FromDate", "BrokerageMain_ID='" + k1.Replace("'", "''") + "'", 1);
             if (maindt[0, 0] != "n")
             {
-                test = oDBEngine.GetFieldValue("Config_ServTax", "ServTax_ChargeTo ", "ServTax_DateFrom<='" + maindt[0, 0] + "' and isnull(ServTax_DateTo,'" + maindt[0, 0] + "')>='" + maindt[0, 0] +
+                servtax = oDBEngine.GetFieldValue("Config_ServTax", "ServTax_ChargeTo ", "ServTax_DateFrom<='" + maindt[0, 0] + "' and isnull(ServTax_DateTo,'" + maindt[0, 0] + "')>='" + maindt[0, 0] +
                                                "' and ServTax_CompanyID='" + CompanyId + "' and ServTax_ExchangeSegmentID='" + CompanySegmentId + "' " +
                                                "and ltrim(rtrim(ServTax_ChargeGroupID))='" + defaultscm[0, 1] + "'", 1);
 
-                if (test[0, 0] == "All But Selected")
+                if (servtax[0, 0] == "All But Selected")
                 {
                     ddlsevicetaxbasis.Value = "Exclusive";
                     ddlsevicetaxbasis.ClientEnabled = true;
                 }
-                else if (test[0, 0] == "All")
+                else if (servtax[0, 0] == "All")
                 {
                     ddlsevicetaxbasis.Value = "Exclusive";
                     ddlsevicetaxbasis.ClientEnabled = false;
                 }
-                else if (test[0, 0] == "Selected")
+                else if (servtax[0, 0] == "Selected")
                 {
                     ddlsevicetaxbasis.Value = "Inclusive";
                     ddlsevicetaxbasis.ClientEnabled = true;
                 }
-                else if (test[0, 0] == "None")
+                else if (servtax[0, 0] == "None")
                 {
                     ddlsevicetaxbasis.Value = "Inclusive";
                     ddlsevicetaxbasis.ClientEnabled = false;
@@ -1205,22 +1205,22 @@ public partial class management_BrokerageCharges : System.Web.UI.Page, System.We
 
                         if (dtcharge.Rows[dtrow][0].ToString() == "ST")
                         {
-                            string[,] test = oDBEngine.GetFieldValue("Config_ServTax", "ServTax_ChargeTo ", "ServTax_DateFrom<='" + maindt[0, 0] + "' and isnull(ServTax_DateTo,'" + maindt[0, 0] +
+                            string[,] servtax = oDBEngine.GetFieldValue("Config_ServTax", "ServTax_ChargeTo ", "ServTax_DateFrom<='" + maindt[0, 0] + "' and isnull(ServTax_DateTo,'" + maindt[0, 0] +
                                                                      "')>='" + maindt[0, 0] + "' and ServTax_CompanyID='" + CompanyId + "' and ServTax_ExchangeSegmentID='" + CompanySegmentId + "' " +
                                                                      "and ServTax_ChargeGroupID='" + dtcharge.Rows[dtrow][2].ToString() + "'", 1);
-                            if (test[0, 0] == "All But Selected")
+                            if (servtax[0, 0] == "All But Selected")
                             {
                                 ddlsevicetaxbasis.ClientEnabled = true;
                             }
-                            else if (test[0, 0] == "All")
+                            else if (servtax[0, 0] == "All")
                             {
                                 ddlsevicetaxbasis.ClientEnabled = false;
                             }
-                            else if (test[0, 0] == "Selected")
+                            else if (servtax[0, 0] == "Selected")
                             {
                                 ddlsevicetaxbasis.ClientEnabled = true;
                             }
-                            else if (test[0, 0] == "None")
+                            else if (servtax[0, 0] == "None")
                             {
                                 ddlsevicetaxbasis.ClientEnabled = false;
                             }
@@ -1573,26 +1573,26 @@ public partial class management_BrokerageCharges : System.Web.UI.Page, System.We
                 if (maindt[0, 0] != "n")
                 {
 
-                    string[,] test = oDBEngine.GetFieldValue("Config_ServTax", "ServTax_ChargeTo ", "ServTax_DateFrom<='" + maindt[0, 0] + "' and isnull(ServTax_DateTo,'" + maindt[0, 0] + "')>='" + maindt[0, 0] +
+                    string[,] servtax = oDBEngine.GetFieldValue("Config_ServTax", "ServTax_ChargeTo ", "ServTax_DateFrom<='" + maindt[0, 0] + "' and isnull(ServTax_DateTo,'" + maindt[0, 0] + "')>='" + maindt[0, 0] +
                                                   "' and ServTax_CompanyID='" + CompanyId + "' and ServTax_ExchangeSegmentID='" + CompanySegmentId + "' " +
                                                   "and ltrim(rtrim(ServTax_ChargeGroupID))='" + defaultscm[0, 1] + "'", 1);
 
-                    if (test[0, 0] == "All But Selected")
+                    if (servtax[0, 0] == "All But Selected")
                     {
                         ddlsevicetaxbasis.Value = "Exclusive";
                         ddlsevicetaxbasis.ClientEnabled = true;
                     }
-                    else if (test[0, 0] == "All")
+                    else if (servtax[0, 0] == "All")
                     {
                         ddlsevicetaxbasis.Value = "Exclusive";
                         ddlsevicetaxbasis.ClientEnabled = false;
                     }
-                    else if (test[0, 0] == "Selected")
+                    else if (servtax[0, 0] == "Selected")
                     {
                         ddlsevicetaxbasis.Value = "Inclusive";
                         ddlsevicetaxbasis.ClientEnabled = true;
                     }
-                    else if (test[0, 0] == "None")
+                    else if (servtax[0, 0] == "None")
                     {
                         ddlsevicetaxbasis.Value = "Inclusive";
                         ddlsevicetaxbasis.ClientEnabled = false;
