@@ -1,4 +1,4 @@
-// One test a job of the charges page, then the rules they rest on. The data set (db/2-data.sql) gives the
+// One test for each thing the charges page does, then the rules they rest on. The data set (db/2-data.sql) gives the
 // rate rows: on NSE-CM (segment 1) DEFAULT service tax is "All But Selected", GST "All", SEBI fee "Selected",
 // demat "None", and SPECIAL service tax "None"; there is no CTT rate row there.
 public class PageTests
